@@ -354,6 +354,67 @@ namespace SPStudio
 			}
 		}
 
+		private void ScratchPad_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			// Clamped as MouseMove clamps.
+			p0 = new Point(Math.Min(Math.Max(e.X, 0), ClientSize.Width), Math.Min(Math.Max(e.Y, 0), ClientSize.Height));
+			if(addMode)
+			{
+				if(e.Button == MouseButtons.Left)
+				{
+					// The first click of a polygon starts a new group, and the mode stays until
+					// the polygon ends.
+					if(firstClick)
+					{
+						groups.Add(new ArrayList(1));
+						groups.Capacity += 1;
+						ModeMenu.Enabled = false;
+						firstClick = false;
+					}
+					ArrayList cur = (ArrayList)groups[groups.Count-1];
+					cur.Add(p0);
+					cur.Capacity += 1;
+					firstPoint = false;
+					p1 = p0;
+					mouseAtX = p0.X;
+					mouseAtY = p0.Y;
+					trackMouse = true;
+					Refresh();
+				}
+				else if(e.Button == MouseButtons.Right && !firstClick)
+				{
+					// Ends the polygon; one of fewer than three points is dropped, as Escape
+					// drops it.
+					trackMouse = false;
+					firstClick = true;
+					firstPoint = true;
+					ModeMenu.Enabled = true;
+					if(((ArrayList)groups[groups.Count-1]).Count < 3)
+						groups.RemoveAt(groups.Count-1);
+					Refresh();
+				}
+			}
+			else if(e.Button == MouseButtons.Left)
+			{
+				for(int g = 0; g < groups.Count; g++)
+				{
+					ArrayList cur = (ArrayList)groups[g];
+					for(int i = 0; i < cur.Count; i++)
+					{
+						Point pt = (Point)cur[i];
+						if(Math.Abs(pt.X - p0.X) <= 4 && Math.Abs(pt.Y - p0.Y) <= 4)
+						{
+							groupIndex = g;
+							pointIndex = i;
+							dragPoint = true;
+							ModeMenu.Enabled = false;
+							return;
+						}
+					}
+				}
+			}
+		}
+
 		private void ScratchPad_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			if(!addMode)

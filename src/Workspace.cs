@@ -41,6 +41,136 @@ namespace SPStudio
 		System.Collections.ArrayList model;
 
 		/// <summary>
+		/// A new, empty workspace: asks for its name, folder and camera field of view.
+		/// </summary>
+		public Workspace(Desktop Parent)
+		{
+			desktop = Parent;
+			WorkspaceCreator c = new WorkspaceCreator();
+			c.ShowDialog();
+			if(c.canceled)
+			{
+				c.Close();
+				creationCanceled = true;
+				return;
+			}
+			name = c.workspaceName;
+			location = c.location;
+			cameraFOV = c.cameraFOV;
+			c.Close();
+			createLists();
+		}
+
+		/// <summary>
+		/// Opens a workspace that save wrote, with its shift grid where location\name.sft exists.
+		/// </summary>
+		public Workspace(Desktop Parent, string wksFile)
+		{
+			desktop = Parent;
+			createLists();
+			FileHandler fh = new FileHandler();
+			try
+			{
+				fh.setReadFile(wksFile);
+				location = fh.getLine();
+				name = fh.getLine();
+				cameraFOV = Convert.ToDouble(fh.getLine());
+				distance_to_camera = Convert.ToDouble(fh.getLine());
+				greatestX = Convert.ToDouble(fh.getLine());
+				greatestY = Convert.ToDouble(fh.getLine());
+				smallestY = Convert.ToDouble(fh.getLine());
+				int width = Convert.ToInt32(fh.getLine());
+				imageSize = new System.Drawing.Size(width, Convert.ToInt32(fh.getLine()));
+				while(fh.isEndOfFile() == false && fh.getLine() == "BEGIN_IMAGE")
+				{
+					string imageFile = fh.getLine();
+					double degree = Convert.ToDouble(fh.getLine());
+					System.Collections.ArrayList groups = new System.Collections.ArrayList(1);
+					string line = fh.getLine();
+					while(line == "BEGIN_GROUP")
+					{
+						System.Collections.ArrayList group = new System.Collections.ArrayList(1);
+						line = fh.getLine();
+						while(line != "END_GROUP")
+						{
+							group.Add(new System.Drawing.Point(Convert.ToInt32(line), Convert.ToInt32(fh.getLine())));
+							group.Capacity += 1;
+							line = fh.getLine();
+						}
+						groups.Add(group);
+						groups.Capacity += 1;
+						line = fh.getLine();
+					}
+					ImageContainer ic = new ImageContainer(this, imageFile, degree, groups);
+					imageContainers.Add(ic);
+					imageContainers.Capacity += 1;
+					ic.Show();
+				}
+				imageList.updateList(imageContainers);
+				desktop.toggleViewMenu(imageContainers.Count > 0);
+				updateRunAlgMenu();
+				if(System.IO.File.Exists(location+"\\"+name+".sft"))
+				{
+					loadSft(fh);
+					desktop.toggleShiftMenu(true);
+					activateShift();
+				}
+			}
+			catch(Exception e)
+			{
+				MessageBox.Show("Cannot open workspace "+wksFile+": "+e.Message);
+				close();
+				creationCanceled = true;
+			}
+		}
+
+		private void createLists()
+		{
+			imageContainers = new System.Collections.ArrayList(1);
+			shiftVoxels = new System.Collections.ArrayList(1);
+			finalizedVoxels = new System.Collections.ArrayList(1);
+			imageList = new ImageList(this);
+			imageList.MdiParent = desktop;
+		}
+
+		/// <summary>
+		/// Reads the grid in save's order and builds the shift voxels from it as VRMCAlg does.
+		/// </summary>
+		private void loadSft(FileHandler fh)
+		{
+			fh.setReadFile(location+"\\"+name+".sft");
+			vectorCols = Convert.ToInt32(fh.getLine());
+			vectorRows = Convert.ToInt32(fh.getLine());
+			vectors = new Vector3D[vectorCols,vectorRows,vectorCols];
+			for(int z=0;z<vectorCols;z++)
+			{
+				for(int y=0;y<vectorRows;y++)
+				{
+					for(int x=0;x<vectorCols;x++)
+					{
+						Vector3D cV = new Vector3D(Convert.ToDouble(fh.getLine()), Convert.ToDouble(fh.getLine()), Convert.ToDouble(fh.getLine()));
+						cV.in0to90 = Convert.ToBoolean(fh.getLine());
+						cV.in90to180 = Convert.ToBoolean(fh.getLine());
+						cV.in180to270 = Convert.ToBoolean(fh.getLine());
+						cV.in270to360 = Convert.ToBoolean(fh.getLine());
+						vectors[x,y,z] = cV;
+					}
+				}
+			}
+			for(int z=0;z<vectorCols-1;z++)
+			{
+				for(int y=0;y<vectorRows-1;y++)
+				{
+					for(int x=0;x<vectorCols-1;x++)
+					{
+						shiftVoxels.Add(new Voxel(vectors[x,y,z],vectors[x+1,y,z],vectors[x+1,y+1,z],vectors[x,y+1,z],vectors[x,y,z+1],vectors[x+1,y,z+1],vectors[x+1,y+1,z+1],vectors[x,y+1,z+1] ));
+						shiftVoxels.Capacity+=1;
+					}
+				}
+			}
+		}
+
+		/// <summary>
 		/// Each voxel takes 24 lines: x, y and z for corners p1 to p8, in the order saveMdl writes
 		/// them.
 		/// </summary>
@@ -302,8 +432,15 @@ namespace SPStudio
 			imageList.updateList(imageContainers);
 			ic.MdiParent = desktop;
 			ic.Show();
-			// The Run Algorithm menu is enabled only when each 90-degree quarter has at least one
-			// image. Degrees below 0 or at 360 and above count toward none.
+			updateRunAlgMenu();
+		}
+
+		/// <summary>
+		/// The Run Algorithm menu is enabled only when each 90-degree quarter has at least one
+		/// image. Degrees below 0 or at 360 and above count toward none.
+		/// </summary>
+		private void updateRunAlgMenu()
+		{
 			bool hasA = false;
 			bool hasB  = false;
 			bool hasC = false;
@@ -340,27 +477,7 @@ namespace SPStudio
 			imageList.updateList(imageContainers);
 			if(imageContainers.Count == 0)
 				desktop.toggleViewMenu(false);
-			bool hasA = false;
-			bool hasB  = false;
-			bool hasC = false;
-			bool hasD = false;
-			for(int x=0;x<imageContainers.Count;x++)
-			{
-				ImageContainer cIm = (ImageContainer) imageContainers[x];
-				double degree = cIm.degree;
-				if(degree>=0 && degree<90 || degree == 0)
-					hasA = true;
-				if(degree>=90 && degree<180)
-					hasB = true;
-				if(degree>=180 && degree<270)
-					hasC = true;
-				if(degree>=270 && degree<360)
-					hasD = true;
-			}
-			if(hasA && hasB && hasC && hasD)
-				desktop.toggleRunAlgMenu(true);
-			else
-				desktop.toggleRunAlgMenu(false);
+			updateRunAlgMenu();
 		}
 
 		public void refreshShiftView()
