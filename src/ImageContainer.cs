@@ -255,6 +255,7 @@ namespace SPStudio
 			this.ScratchPad.MouseUp += new System.Windows.Forms.MouseEventHandler(this.ScratchPad_MouseUp);
 			this.ScratchPad.MouseMove += new System.Windows.Forms.MouseEventHandler(this.ScratchPad_MouseMove);
 			this.ScratchPad.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ScratchPad_MouseDown);
+			this.ScratchPad.Paint += new System.Windows.Forms.PaintEventHandler(this.ScratchPad_Paint);
 			// 
 			// ImageMenu
 			// 
@@ -492,13 +493,14 @@ namespace SPStudio
 			}
 		}
 
-		public override void Refresh()
+		/// <summary>
+		/// Draws the outlines on every repaint of the picture, so Refresh shows them and no
+		/// repaint loses them.
+		/// </summary>
+		private void ScratchPad_Paint(object sender, System.Windows.Forms.PaintEventArgs pe)
 		{
-			base.Refresh();
 			IEnumerator e = groups.GetEnumerator();
-			// Drawing goes straight onto the control after base.Refresh, so the next repaint loses
-			// it; location changes and focus redraw it.
-			Graphics g = ScratchPad.CreateGraphics();
+			Graphics g = pe.Graphics;
 			Pen myLine = new Pen(Color.Turquoise);
 			Pen myPoint = new Pen(Color.Red);
 			myLine.Width = 2;

@@ -82,6 +82,8 @@ namespace SPStudio
 			{
 				ImageContainer nextToTop = (ImageContainer)AvailableImages.Items[selectedIndex];
 				nextToTop.Show();
+				// Under Mono, Focus alone leaves an MDI child where it is.
+				nextToTop.Activate();
 				nextToTop.Refresh();
 				nextToTop.Focus();
 			}

@@ -23,6 +23,13 @@ namespace SPStudio
 		public int vectorCols = 0;
 
 		private System.Threading.Thread runAlg;
+		// The worker thread leaves the controls to the form's own thread: it only sets these, and
+		// ProgressTimer shows them.
+		private volatile string state = "Waiting...";
+		private volatile int steps = 0;
+		private volatile int maxSteps = 1;
+		private volatile bool finished = false;
+		private System.Windows.Forms.Timer ProgressTimer;
 		private System.Windows.Forms.ProgressBar ProgressBar;
 		private System.Windows.Forms.Label StateLabel;
 		private System.Windows.Forms.Panel ButtonPanel;
@@ -62,6 +69,8 @@ namespace SPStudio
 
 		private void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
+			this.ProgressTimer = new System.Windows.Forms.Timer(this.components);
 			this.ProgressBar = new System.Windows.Forms.ProgressBar();
 			this.StateLabel = new System.Windows.Forms.Label();
 			this.ButtonPanel = new System.Windows.Forms.Panel();
@@ -69,6 +78,10 @@ namespace SPStudio
 			this.OkayButton = new System.Windows.Forms.Button();
 			this.ButtonPanel.SuspendLayout();
 			this.SuspendLayout();
+			// 
+			// ProgressTimer
+			// 
+			this.ProgressTimer.Tick += new System.EventHandler(this.ProgressTimer_Tick);
 			// 
 			// ProgressBar
 			// 
@@ -189,13 +202,9 @@ namespace SPStudio
 			double currentY;
 			double currentZ = smallestNegY;
 			//Make vectors
-			StateLabel.Text = "Creating Vectors";
-			ProgressBar.Step = 1;
-			ProgressBar.Value = 0;
-			ProgressBar.Minimum = 0;
-			ProgressBar.Maximum = (X)*(Y)*(Z);
-			Show();
-			Refresh();
+			state = "Creating Vectors";
+			steps = 0;
+			maxSteps = (X)*(Y)*(Z);
 			
 			for(z=0;z<X;z++)
 			{
@@ -206,23 +215,22 @@ namespace SPStudio
 					for(x=0;x<X;x++)
 					{
 						vectors[x,y,z] = new Vector3D(currentX, currentY, currentZ);
-						ProgressBar.PerformStep();
+						steps++;
 						currentX += spacing;
 					}
 					currentY += spacing;
 				}
 				currentZ += spacing;
 			}
-			ProgressBar.Value = 0;
+			steps = 0;
 			// Voxels are the cells between neighbouring points, so each axis has one fewer. That
 			// keeps x+1, y+1 and z+1 inside the array in the loop below.
 			X -= 1;
 			Y -= 1;
 			Z -= 1;
 			ArrayList voxels = new ArrayList(1);
-			StateLabel.Text = "Creating Voxels";
-			ProgressBar.Maximum = (X)*(Y)*(Z);
-			Refresh();
+			state = "Creating Voxels";
+			maxSteps = (X)*(Y)*(Z);
 			for(z=0;z<Z;z++)
 			{
 				for(y=0;y<Y;y++)
@@ -234,19 +242,18 @@ namespace SPStudio
 						// and read p1..p8 in this order.
 						voxels.Add(new Voxel(vectors[x,y,z],vectors[x+1,y,z],vectors[x+1,y+1,z],vectors[x,y+1,z],vectors[x,y,z+1],vectors[x+1,y,z+1],vectors[x+1,y+1,z+1],vectors[x,y+1,z+1] ));
 						voxels.Capacity+=1;
-						ProgressBar.PerformStep();
+						steps++;
 					}
 				}
 			}
-			ProgressBar.Value = 0;
-			StateLabel.Text = "Calculating Intersections";
+			steps = 0;
+			state = "Calculating Intersections";
 			
 
 			// The enumerator visits every element of the 3D array, so one step per point fills the
 			// bar exactly.
-			ProgressBar.Maximum = (X+1)*(Y+1)*(Z+1);
+			maxSteps = (X+1)*(Y+1)*(Z+1);
 			System.Collections.IEnumerator cVectors = vectors.GetEnumerator();
-			Refresh();
 			while( cVectors.MoveNext() )
 			{
 				Vector3D cVect = (Vector3D)cVectors.Current;
@@ -341,15 +348,15 @@ namespace SPStudio
 						cVect.in270to360 = false;
 					}
 				}
-				ProgressBar.PerformStep();
+				steps++;
 				// Yields the rest of the time slice so other threads can run between points.
 				Thread.Sleep(0);
 			}
-			ProgressBar.Value = 0;
-			// The voxel list is handed over only after every point has been tested. Close ends the
-			// ShowDialog that runAlgorithm is waiting on.
+			steps = 0;
+			// The voxel list is handed over only after every point has been tested. The timer then
+			// closes the form, which ends the ShowDialog that runAlgorithm is waiting on.
 			shiftVoxels = voxels;
-			Close();
+			finished = true;
 		}
 
 		public ArrayList getShiftVoxels()
@@ -375,7 +382,20 @@ namespace SPStudio
 			OkayButton.Enabled = false;
 			runAlg = new Thread( new ThreadStart(makeShiftVoxels));
 			runAlg.Start();
+			ProgressTimer.Start();
 			
+		}
+
+		private void ProgressTimer_Tick(object sender, System.EventArgs e)
+		{
+			StateLabel.Text = state;
+			ProgressBar.Maximum = Math.Max(maxSteps, 1);
+			ProgressBar.Value = Math.Min(steps, ProgressBar.Maximum);
+			if(finished)
+			{
+				ProgressTimer.Stop();
+				Close();
+			}
 		}
 
 		private void Cancel_Button_Click(object sender, System.EventArgs e)

@@ -366,6 +366,8 @@ namespace SPStudio
 		public void viewMenu()
 		{
 			imageList.Show();
+			// Under Mono, Focus alone leaves an MDI child where it is.
+			imageList.Activate();
 			imageList.Focus();
 		}
 
