@@ -148,6 +148,7 @@ namespace SPStudio
 			this.Name = "VRMCAlg";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "VRMC Algorithm";
+			this.Load += new System.EventHandler(this.VRMCAlg_Load);
 			this.ButtonPanel.ResumeLayout(false);
 			this.ResumeLayout(false);
 
@@ -384,6 +385,13 @@ namespace SPStudio
 			runAlg.Start();
 			ProgressTimer.Start();
 			
+		}
+
+		private void VRMCAlg_Load(object sender, System.EventArgs e)
+		{
+			// Mono sizes a form without a control box as if it had no caption, which then covers
+			// the bottom of the client area, buttons included; the height is set again once shown.
+			ClientSize = new System.Drawing.Size(ClientSize.Width, ButtonPanel.Bottom);
 		}
 
 		private void ProgressTimer_Tick(object sender, System.EventArgs e)
