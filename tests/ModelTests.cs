@@ -47,7 +47,14 @@ namespace SPStudio.Tests
 		public void RunAlgorithmThenShiftARegionAndFinalize()
 		{
 			Desktop d = open(Ui.tempDir(), square);
-			Ui.answering(() => Ui.click(d, "Run Algorithm"), f => press(f, "OkayButton"));
+			int shown = 0, needed = 1;
+			Ui.answering(() => Ui.click(d, "Run Algorithm"), f =>
+			{
+				shown = f.ClientSize.Height;
+				needed = Ui.control(f, "ButtonPanel").Bottom;
+				press(f, "OkayButton");
+			});
+			Assert.True(shown >= needed, "the buttons lie outside the dialog");
 			Workspace ws = d.workspace;
 			int n = ws.vectorCols, rows = ws.vectorRows;
 			Assert.Equal((n-1)*(rows-1)*(n-1), ws.shiftVoxels.Count);

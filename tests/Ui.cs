@@ -85,6 +85,7 @@ namespace SPStudio.Tests
 		public static ArrayList answering(Action action, params Action<Form>[] answers)
 		{
 			ArrayList messages = new ArrayList();
+			ArrayList closed = new ArrayList();
 			int next = 0;
 			DateTime since = DateTime.Now;
 			Timer dialogs = new Timer();
@@ -97,7 +98,12 @@ namespace SPStudio.Tests
 					FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					if(text != null && f.Visible)
 					{
-						messages.Add(text.GetValue(f));
+						// A box may need closing more than once, but counts once.
+						if(!closed.Contains(f))
+						{
+							closed.Add(f);
+							messages.Add(text.GetValue(f));
+						}
 						f.Close();
 					}
 				}
