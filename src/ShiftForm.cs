@@ -192,7 +192,6 @@ namespace SPStudio
 				if(v.inRegion(0) && v.inRegion(1) && v.inRegion(2) && v.inRegion(3))
 				{
 					model.Add(v);
-					model.Capacity += 1;
 				}
 			}
 			workspace.finalizedVoxels = model;

@@ -134,7 +134,8 @@ namespace SPStudio
 		}
 
 		/// <summary>
-		/// Reads the grid in save's order and builds the shift voxels from it as VRMCAlg does.
+		/// Reads the grid in save's order and builds the shift voxels from it as VRMCAlg does. The
+		/// voxel list grows by doubling: one more slot per voxel would copy it once per voxel.
 		/// </summary>
 		private void loadSft(FileHandler fh)
 		{
@@ -164,7 +165,6 @@ namespace SPStudio
 					for(int x=0;x<vectorCols-1;x++)
 					{
 						shiftVoxels.Add(new Voxel(vectors[x,y,z],vectors[x+1,y,z],vectors[x+1,y+1,z],vectors[x,y+1,z],vectors[x,y,z+1],vectors[x+1,y,z+1],vectors[x+1,y+1,z+1],vectors[x,y+1,z+1] ));
-						shiftVoxels.Capacity+=1;
 					}
 				}
 			}
