@@ -453,8 +453,10 @@ namespace SPStudio
 								trackMouse = false;
 								groups.RemoveAt(count);
 								// ArrayList enumerators throw once the list changes, so the walk
-								// restarts after each removal.
+								// restarts, index and all, after each removal.
 								en = groups.GetEnumerator();
+								count = 0;
+								continue;
 							}
 							count++;
 						}
@@ -484,6 +486,8 @@ namespace SPStudio
 							{
 								groups.RemoveAt(count);
 								en = groups.GetEnumerator();
+								count = 0;
+								continue;
 							}
 							count++;
 						}

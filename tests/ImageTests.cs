@@ -101,6 +101,20 @@ namespace SPStudio.Tests
 			mouse(ic, "ScratchPad_MouseDown", MouseButtons.Left, 5, 5);
 			escape(ic);
 			Assert.Empty(ic.groups);
+
+			// Escape drops every group left with fewer than three points, a short one that a
+			// workspace file brought among them, in both modes.
+			ArrayList shortGroup = new ArrayList(new object[] { new Point(35,25), new Point(36,25) });
+			ic.groups.Add(shortGroup);
+			ic.groups.Add(new ArrayList(new object[] { new Point(5,5), new Point(20,5), new Point(20,20) }));
+			mouse(ic, "ScratchPad_MouseDown", MouseButtons.Left, 5, 5);
+			escape(ic);
+			Assert.Empty(ic.groups);
+			ic.groups.Add(shortGroup);
+			Ui.click(ic, "Mode", "Add");
+			mouse(ic, "ScratchPad_MouseDown", MouseButtons.Left, 8, 8);
+			escape(ic);
+			Assert.Empty(ic.groups);
 		}
 	}
 }
