@@ -686,7 +686,8 @@ namespace SPStudio
 		}
 
 		/// <summary>
-		/// Re-association replaces the image and clears all groups drawn so far.
+		/// Re-association replaces the image and clears all groups drawn so far. A rejected image
+		/// changes nothing; an unreadable file takes the image out of the workspace.
 		/// </summary>
 		private void DegreeEditItem_Click(object sender, System.EventArgs e)
 		{
@@ -697,48 +698,52 @@ namespace SPStudio
 				a.Close();
 				return;
 			}
-			imageFile = a.imageFile.Trim();
-			degree = a.degree;
+			string newFile = a.imageFile.Trim();
+			double newDegree = a.degree;
 			a.Close();
 			try
 			{
-				image = new Bitmap(imageFile);
+				Bitmap newImage = new Bitmap(newFile);
 				Screen s = Screen.FromControl(workspace.desktop);
 				int screenHeight = s.WorkingArea.Height;
 				int screenWidth = s.WorkingArea.Width;
-				if(screenHeight >= image.Size.Height && screenWidth >= image.Size.Width)
+				if(screenHeight >= newImage.Size.Height && screenWidth >= newImage.Size.Width)
 				{
-					workspace.setImageSize(image.Size);
-					if(workspace.verifySize(image.Size))
+					workspace.setImageSize(newImage.Size);
+					if(workspace.verifySize(newImage.Size))
 					{
+						imageFile = newFile;
+						degree = newDegree;
+						// The old bitmap keeps its file open until it is disposed.
+						ScratchPad.Image = newImage;
+						image.Dispose();
+						image = newImage;
 						greatestX = (-1)*image.Size.Width;
 						greatestY = (-1)*image.Size.Height;
 						smallestY = image.Size.Height;
 						ClientSize = image.Size;
-						ScratchPad.Image = image;
 						Text = degree.ToString()+":Add Mode";
 						groups = new ArrayList(1);
 					}
 					else
 					{
 						MessageBox.Show("Image Size is not compatible with workspace");
-						creationCanceled = true;
+						newImage.Dispose();
 					}
 				}
 				else
 				{
 					MessageBox.Show("Image Size is too large for current screen resolution\r\nCurrent Screen Resolution: "+
 						screenWidth.ToString()+"X"+screenHeight.ToString()+"\r\nImage Resolution: "+
-						image.Size.Width.ToString()+"X"+image.Size.Height.ToString());
-					creationCanceled = true;
+						newImage.Size.Width.ToString()+"X"+newImage.Size.Height.ToString());
+					newImage.Dispose();
 				}
 			}
 			catch(ArgumentException)
 			{
-				MessageBox.Show("Invalid Image File: "+imageFile);
+				MessageBox.Show("Invalid Image File: "+newFile);
 				a.Close();
-				creationCanceled = true;
-				Close();
+				workspace.removeImage(this);
 			}
 
 		}

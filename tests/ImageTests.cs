@@ -51,6 +51,21 @@ namespace SPStudio.Tests
 			Ui.click((ImageContainer)d.workspace.imageContainers[2], "Edit", "Remove");
 			Assert.Equal(3, d.workspace.imageCount());
 			Assert.False(Ui.item(d, "Run Algorithm").Enabled);
+
+			// An image of another size keeps the file, degree and window; an unreadable one takes
+			// the image out of the workspace.
+			ArrayList messages = Ui.answering(() => Ui.click(first, "Edit", "Re-Associate"),
+				Ui.fill("OkayButton", "ImageFileBox", Ui.image(dir, "big.png", 50, 30), "DegreeBox", "200"));
+			Assert.Equal("Image Size is not compatible with workspace", Assert.Single(messages));
+			Assert.Equal("30 Degrees : " + a, first.ToString());
+			first.Close();
+			Assert.False(first.IsDisposed);
+			string bad = Path.Combine(dir, "bad.png");
+			File.WriteAllText(bad, "not an image");
+			messages = Ui.answering(() => Ui.click(first, "Edit", "Re-Associate"), Ui.fill("OkayButton", "ImageFileBox", bad));
+			Assert.Equal("Invalid Image File: " + bad, Assert.Single(messages));
+			Assert.False(d.workspace.imageContainers.Contains(first));
+			Assert.Equal(2, d.workspace.imageCount());
 		}
 
 		static void mouse(ImageContainer ic, string handler, MouseButtons button, int x, int y)
