@@ -546,9 +546,12 @@ namespace SPStudio
 						track.Width = 2;
 						track.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 						g.DrawLine(track, cur.X, cur.Y, mouseAtX, mouseAtY);
+						track.Dispose();
 					}
 				}
 			}
+			myLine.Dispose();
+			myPoint.Dispose();
 		}
 
 		private void ImageContainer_LocationChanged(object sender, System.EventArgs e)
