@@ -48,6 +48,8 @@ namespace SPStudio
 			region4Triangles = Region4Triangles;
 			shiftVoxels = Parent.shiftVoxels;
 			vectors = Parent.vectors;
+			vectorRows = Parent.vectorRows;
+			vectorCols = Parent.vectorCols;
 
 			InitializeComponent();
 		}

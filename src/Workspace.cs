@@ -574,7 +574,8 @@ namespace SPStudio
 
 				// ShowDialog blocks until the popup closes, either from makeShiftVoxels finishing
 				// or from Cancel. After a cancel, the list returned is the one the popup took from
-				// this workspace when it was built.
+				// this workspace when it was built; so are the grid and its size, unless OK had
+				// started the worker.
 				getVoxels.ShowDialog(); //Wait until popup is done...
 				shiftVoxels = getVoxels.getShiftVoxels(); //Retrieve shift voxels
 				vectors = getVoxels.getVectors();

@@ -57,6 +57,9 @@ namespace SPStudio.Tests
 			Assert.True(shown >= needed, "the buttons lie outside the dialog");
 			Workspace ws = d.workspace;
 			int n = ws.vectorCols, rows = ws.vectorRows;
+			// Cancel on a second run keeps the grid of the first.
+			Ui.answering(() => Ui.click(d, "Run Algorithm"), f => press(f, "Cancel_Button"));
+			Assert.Equal(new int[] { n, rows }, new int[] { ws.vectorCols, ws.vectorRows });
 			Assert.Equal((n-1)*(rows-1)*(n-1), ws.shiftVoxels.Count);
 			// The voxels keep the grid points themselves, so they see the flags set afterwards.
 			Assert.Same(ws.vectors[0,0,0], ((Voxel)ws.shiftVoxels[0]).p1);
