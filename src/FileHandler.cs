@@ -27,10 +27,18 @@ namespace SPStudio
 		{
 			if(reader != null && reader.Peek() >= 0)
 				return false;
+			closeReader();
+			return true;
+		}
+
+		/// <summary>
+		/// Closes the file being read, if any, so that it can be written again.
+		/// </summary>
+		public void closeReader()
+		{
 			if(reader != null)
 				reader.Close();
 			reader = null;
-			return true;
 		}
 
 		/// <summary>

@@ -118,6 +118,7 @@ namespace SPStudio
 			}
 			catch(Exception e)
 			{
+				fh.closeReader();
 				MessageBox.Show("Cannot open workspace "+wksFile+": "+e.Message);
 				close();
 				creationCanceled = true;
@@ -158,6 +159,7 @@ namespace SPStudio
 					}
 				}
 			}
+			fh.closeReader();
 			for(int z=0;z<vectorCols-1;z++)
 			{
 				for(int y=0;y<vectorRows-1;y++)
@@ -177,6 +179,7 @@ namespace SPStudio
 		public void loadMdl()
 		{
 			FileHandler fh = new FileHandler();
+			int count = finalizedVoxels.Count;
 			try
 			{
 				fh.setReadFile(location+"\\"+name+".mdl");
@@ -219,11 +222,15 @@ namespace SPStudio
 				}
 				new VoxelView(this);
 			}
-			catch(Exception)
+			catch(Exception e)
 			{
-				// Any exception while reading shows this same message, including a bad number.
-				// Voxels added before the failure stay in finalizedVoxels.
-				MessageBox.Show("Model file not found");
+				// Voxels added before the failure are dropped again.
+				fh.closeReader();
+				finalizedVoxels.RemoveRange(count, finalizedVoxels.Count-count);
+				if(e is System.IO.FileNotFoundException || e is System.IO.DirectoryNotFoundException)
+					MessageBox.Show("Model file not found");
+				else
+					MessageBox.Show("Cannot read model file: "+e.Message);
 			}
 		}
 		public void saveMdl()

@@ -122,6 +122,14 @@ namespace SPStudio.Tests
 			Assert.Equal(-7, second.p2.y);
 			Assert.Equal(0.125, second.p8.z);
 			Assert.NotNull(child(d, typeof(VoxelView)));
+
+			// After a cut-off file fails to load, Save Model writes the model it had.
+			string mdl = Path.Combine(dir, "demo.mdl");
+			string saved = File.ReadAllText(mdl);
+			File.WriteAllText(mdl, saved.Substring(0, saved.TrimEnd().LastIndexOf('\n') + 1));
+			Ui.answering(() => Ui.click(d, "File", "Load Model"));
+			Ui.click(d, "File", "Save Model");
+			Assert.Equal(saved, File.ReadAllText(mdl));
 		}
 
 		[Fact]

@@ -79,6 +79,12 @@ namespace SPStudio.Tests
 			Assert.Single(back.shiftVoxels);
 			Assert.Same(back.vectors[1,1,1], ((Voxel)back.shiftVoxels[0]).p7);
 			Assert.True(Ui.item(d, "Shift").Enabled);
+
+			// The opened workspace saves its grid again.
+			string sft = File.ReadAllText(Path.Combine(dir, "demo.sft"));
+			Ui.call(d, "takeWorkspace", back);
+			Ui.click(d, "File", "Save Workspace");
+			Assert.Equal(sft, File.ReadAllText(Path.Combine(dir, "demo.sft")));
 		}
 
 		[Fact]
