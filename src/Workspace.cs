@@ -224,8 +224,8 @@ namespace SPStudio
 			}
 			catch(Exception e)
 			{
-				// Voxels added before the failure are dropped again.
 				fh.closeReader();
+				// Voxels added before the failure are dropped again.
 				finalizedVoxels.RemoveRange(count, finalizedVoxels.Count-count);
 				if(e is System.IO.FileNotFoundException || e is System.IO.DirectoryNotFoundException)
 					MessageBox.Show("Model file not found");
