@@ -5,11 +5,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.IO;
-using SPStudio;
 
 namespace SPStudio
 {
-	public partial class ImageContainer : System.Windows.Forms.Form
+	public class ImageContainer : System.Windows.Forms.Form
 	{
 		/// <summary>
 		/// the file name of the image held here
