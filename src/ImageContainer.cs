@@ -633,7 +633,7 @@ namespace SPStudio
 		private ArrayList convert3DLinesTo3DTriangles(ArrayList Line3DArray)
 		{
 			ArrayList  Triangle3DArray = new ArrayList(1);
-			double FOVOverTwoRadians = Math.Tan((workspace.cameraFOV/2)*(Math.PI/180.0));
+			double tanHalfFOV = Math.Tan((workspace.cameraFOV/2)*(Math.PI/180.0));
 			// Integer division happens before the value becomes a double, so an odd side loses
 			// half a pixel.
 			double distance = ((image.Size.Width/2));
@@ -641,7 +641,7 @@ namespace SPStudio
 				distance = (image.Size.Height/2);
 			// Example: a 90 degree field of view gives tan 45 = 1, so a 640x480 image puts the
 			// camera 320 units from the plane z = 0.
-			distance_to_camera = distance / FOVOverTwoRadians;
+			distance_to_camera = distance / tanHalfFOV;
 			// The camera sits at +distance on z. The far ends at -distance are twice as far from
 			// it as the plane z = 0, so x and y are doubled to keep each point on the same ray
 			// from the camera.
