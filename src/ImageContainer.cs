@@ -65,7 +65,7 @@ namespace SPStudio
 		/// </summary>
 		private Point p1;
 		/// <summary>
-		/// where the mouse current it
+		/// where the mouse currently is
 		/// </summary>
 		private Point p2;
 		
@@ -199,7 +199,6 @@ namespace SPStudio
 			ClientSize = image.Size;
 			ScratchPad.Image = image;
 			Text = degree.ToString()+":Add Mode";
-			ClientSize = image.Size;
 			groups = Groups;
 			MdiParent = Parent.desktop;
 		}
@@ -593,8 +592,7 @@ namespace SPStudio
 				{
 					p1 = (Point)Current[j-1];
 					p2 = (Point)Current[j];
-					Line2D temp = new Line2D(p1, p2);
-					Line2DArray.Add(temp);
+					Line2DArray.Add(new Line2D(p1, p2));
 					Line2DArray.Capacity += 1;
 				}
 				// Closing edge from last to first point, so a group of n points gives n lines. The
@@ -659,7 +657,7 @@ namespace SPStudio
 
 		private ArrayList rotate3DTriangles(ArrayList Triangle3DArray)
 		{
-			ArrayList tempArray = new ArrayList(1);
+			ArrayList rotatedTriangles = new ArrayList(1);
 			double x; double z;
 			foreach(Triangle3D p in Triangle3DArray)
 			{
@@ -681,10 +679,10 @@ namespace SPStudio
 				t3.x = (x*Math.Cos(degree*(Math.PI/180.0)) + z*Math.Sin(degree*(Math.PI/180.0)));
 				t3.z = (((-1)*x)*Math.Sin(degree*(Math.PI/180.0)) + z*Math.Cos(degree*(Math.PI/180.0)));
 
-				tempArray.Add(new Triangle3D(t1,t2,t3));
-				tempArray.Capacity += 1;
+				rotatedTriangles.Add(new Triangle3D(t1,t2,t3));
+				rotatedTriangles.Capacity += 1;
 			}
-			return tempArray;
+			return rotatedTriangles;
 		}
 
 		/// <summary>
