@@ -165,10 +165,9 @@ namespace SPStudio
 			//Initial greatest / smallest values
 			double greatestX = workspace.greatestX;
 			double greatestY = workspace.greatestY;
-			double smallestX = workspace.greatestX;
 			double smallestNegX = -1 * workspace.greatestX;
 			double smallestY = workspace.smallestY;
-			double smallestNegY = -1 * workspace.greatestX;
+			double smallestNegZ = -1 * workspace.greatestX;
 			//Spacing for line grid and voxel grid
 			double spacing = 0;
 			// The grid step is the longer image side divided by 90, so a 640x480 image gives
@@ -183,8 +182,7 @@ namespace SPStudio
 			smallestNegX -= spacing;
 			greatestY += spacing;
 			smallestY -= spacing;
-			smallestX += spacing;
-			smallestNegY -= spacing;
+			smallestNegZ -= spacing;
 			//Calculate # vectors / voxels along each axis
 			int X = (int)Math.Ceiling( ( Math.Abs( greatestX ) + Math.Abs( smallestNegX ) ) / spacing);
 			int Y = (int)Math.Ceiling( ( Math.Abs( greatestY ) + Math.Abs( smallestY ) ) / spacing);
@@ -203,13 +201,13 @@ namespace SPStudio
 			//Declare position variables
 			double currentX;
 			double currentY;
-			double currentZ = smallestNegY;
+			double currentZ = smallestNegZ;
 			//Make vectors
 			state = "Creating Vectors";
 			steps = 0;
 			maxSteps = (X)*(Y)*(Z);
 			
-			for(z=0;z<X;z++)
+			for(z=0;z<Z;z++)
 			{
 				currentY = smallestY;
 				for(y=0;y<Y;y++)
