@@ -239,10 +239,10 @@ namespace SPStudio
 			// The output is one value per line, 24 lines per voxel, and must stay in step with
 			// loadMdl.
 			fh.setWriteFile(location+"\\"+name+".mdl");
-			System.Collections.IEnumerator names = finalizedVoxels.GetEnumerator();
-			while(names.MoveNext())
+			System.Collections.IEnumerator eVoxels = finalizedVoxels.GetEnumerator();
+			while(eVoxels.MoveNext())
 			{
-				Voxel output = (Voxel)names.Current;
+				Voxel output = (Voxel)eVoxels.Current;
 				fh.writeLine(output.p1.x.ToString());
 				fh.writeLine(output.p1.y.ToString());
 				fh.writeLine(output.p1.z.ToString());
@@ -297,23 +297,22 @@ namespace SPStudio
 			fh.writeLine(imageSize.Width.ToString());
 			fh.writeLine(imageSize.Height.ToString());
 			System.Collections.IEnumerator eImageContainers = imageContainers.GetEnumerator();
-			System.Collections.IEnumerator names;
-			System.Collections.IEnumerator gNames;
+			System.Collections.IEnumerator eGroups;
+			System.Collections.IEnumerator ePoints;
 			while(eImageContainers.MoveNext())
 			{
 				fh.writeLine("BEGIN_IMAGE");
 				ImageContainer cIC = (ImageContainer)eImageContainers.Current;
 				fh.writeLine(cIC.imageFile);
-				double degree = cIC.degree;
-				fh.writeLine(degree.ToString());
-				names = cIC.groups.GetEnumerator();
-				while(names.MoveNext())
+				fh.writeLine(cIC.degree.ToString());
+				eGroups = cIC.groups.GetEnumerator();
+				while(eGroups.MoveNext())
 				{
 					fh.writeLine("BEGIN_GROUP");
-						gNames = ((System.Collections.ArrayList)names.Current).GetEnumerator();
-					while(gNames.MoveNext())
+					ePoints = ((System.Collections.ArrayList)eGroups.Current).GetEnumerator();
+					while(ePoints.MoveNext())
 					{
-						System.Drawing.Point pt = (System.Drawing.Point)gNames.Current;
+						System.Drawing.Point pt = (System.Drawing.Point)ePoints.Current;
 						fh.writeLine(pt.X.ToString());
 						fh.writeLine(pt.Y.ToString());
 					}
@@ -531,8 +530,8 @@ namespace SPStudio
 			for(int x=0;x<imageContainers.Count;x++)
 			{
 				ImageContainer cIm = (ImageContainer)imageContainers[x];
-				System.Collections.ArrayList temp = cIm.getTriangles();
-				if(temp.Count > 0)
+				System.Collections.ArrayList triangles = cIm.getTriangles();
+				if(triangles.Count > 0)
 				{
 					// The distance is taken from the first image that has triangles, and only
 					// while it is still zero.
@@ -541,22 +540,22 @@ namespace SPStudio
 					//if the image is in this region, add all of its triangles to the correct arraylist
 					if( cIm.degree >= 0 && cIm.degree <= 90)
 					{
-						region1.Add(temp);
+						region1.Add(triangles);
 						region1.Capacity += 1;
 					}
 					if( cIm.degree >= 90 && cIm.degree <= 180)
 					{
-						region2.Add(temp);
+						region2.Add(triangles);
 						region2.Capacity += 1;
 					}
 					if( cIm.degree >= 180 && cIm.degree <= 270)
 					{
-						region3.Add(temp);
+						region3.Add(triangles);
 						region3.Capacity += 1;
 					}
 					if( ( cIm.degree >= 270 && cIm.degree <= 360) || cIm.degree == 0 )
 					{
-						region4.Add(temp);
+						region4.Add(triangles);
 						region4.Capacity += 1;
 					}
 					//Record the greatest and smallest points (used in the shift algorithm)
