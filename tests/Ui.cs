@@ -78,7 +78,7 @@ namespace SPStudio.Tests
 		/// <summary>
 		/// Runs the action; each modal dialog it opens gets the next answer, and each message box
 		/// is closed. A dialog left open with no answer to give is closed after a minute, so a
-		/// broken job fails instead of hanging. Returns the messages shown. A timer
+		/// broken test fails instead of hanging. Returns the messages shown. A timer
 		/// does not tick again while its tick runs, so message boxes that an answer opens are
 		/// closed by a second one.
 		/// </summary>
