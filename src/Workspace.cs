@@ -576,18 +576,18 @@ namespace SPStudio
 			if(!missingdata)
 			{
 				//create a new popup form
-				VRMCAlg getVoxels = new VRMCAlg(this, region1, region2, region3, region4);
+				VRMCAlg algorithm = new VRMCAlg(this, region1, region2, region3, region4);
 
 				// ShowDialog blocks until the popup closes, either from makeShiftVoxels finishing
 				// or from Cancel. After a cancel, the list returned is the one the popup took from
 				// this workspace when it was built; so are the grid and its size, unless OK had
 				// started the worker.
-				getVoxels.ShowDialog(); //Wait until popup is done...
-				shiftVoxels = getVoxels.getShiftVoxels(); //Retrieve shift voxels
-				vectors = getVoxels.getVectors();
-				vectorRows = getVoxels.getVectorRows();
-				vectorCols = getVoxels.getVectorCols();
-				getVoxels.Close();
+				algorithm.ShowDialog(); //Wait until popup is done...
+				shiftVoxels = algorithm.getShiftVoxels(); //Retrieve shift voxels
+				vectors = algorithm.getVectors();
+				vectorRows = algorithm.getVectorRows();
+				vectorCols = algorithm.getVectorCols();
+				algorithm.Close();
 				
 				//add a shift menu to the desktop.
 				if(shiftVoxels.Count > 0)
